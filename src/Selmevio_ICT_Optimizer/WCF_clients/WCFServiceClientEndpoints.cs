@@ -1,0 +1,9 @@
+using System.ServiceModel;
+
+namespace torsalin
+{
+    class WCFServiceClientEndpoint
+    {
+    }
+
+}
