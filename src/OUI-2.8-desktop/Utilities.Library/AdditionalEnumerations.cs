@@ -48,6 +48,8 @@ namespace torsalin
 
         channelstep,
 
-        points
+        points,
+
+        pm
     }
 }

@@ -15,7 +15,7 @@ using System.IO;
 
 namespace torsalin
 {
-    class WCFServiceServerEndPoint
+    public class WCFServiceServerEndPoint
     {
         protected Thread workerThread = null;
 
@@ -72,22 +72,6 @@ namespace torsalin
                 }
             }
             
-            //set up the uri for the service
-            //we have three different types of bindings we are using here
-            //either the (a) http binding ("http://"), && , (b) named pipes binding ("net.pipe://"), or tcp binding ("net.tcp://")
-            if (binding is BasicHttpBinding || binding is WSHttpBinding)
-            {
-                this.serviceURI = "http://" + this.thisMachine.ToString() + ":" + this.hostPort + "/" + serviceName;
-            }
-            else if (binding is NetNamedPipeBinding)
-            {
-                this.serviceURI = "net.pipe://" + this.thisMachine.ToString() + ":" + this.hostPort + "/" + serviceName;
-            }
-            else if (binding is NetTcpBinding)
-            {
-                this.serviceURI = "net.tcp://" + this.thisMachine.ToString() + "/" + serviceName;
-            }
-
             // setup our logging 
             try
             {
@@ -113,6 +97,8 @@ namespace torsalin
         /// </summary>
         public void Stop()
         {
+            this.flag = true;
+            this.workerThread.Join();
         }
 
         /// <summary>
@@ -146,6 +132,22 @@ namespace torsalin
             catch (Exception e)
             {
                 Trace.WriteLineIf(this.LogMessages, String.Format("Exception occured locating available ports {0} \n Message = {1}", this.serviceURI, e.Message));
+            }
+
+            //set up the uri for the service
+            //we have three different types of bindings we are using here
+            //either the (a) http binding ("http://"), && , (b) named pipes binding ("net.pipe://"), or tcp binding ("net.tcp://")
+            if (binding is BasicHttpBinding || binding is WSHttpBinding)
+            {
+                this.serviceURI = "http://" + this.thisMachine.ToString() + ":" + this.hostPort + "/" + serviceName;
+            }
+            else if (binding is NetNamedPipeBinding)
+            {
+                this.serviceURI = "net.pipe://" + this.thisMachine.ToString() + ":" + this.hostPort + "/" + serviceName;
+            }
+            else if (binding is NetTcpBinding)
+            {
+                this.serviceURI = "net.tcp://" + this.thisMachine.ToString() + ":" + this.hostPort + "/" + serviceName;
             }
 
             //note:  Here the serviceinstance that we're passing in constructor implements our wcf interface contract for the service
@@ -191,7 +193,7 @@ namespace torsalin
             {
                 //here we enter the loop that checks the state of the thread.  
                 //if the thread is turned off, we gracefully shutdown the service.
-                while (this.workerThread.ThreadState != System.Threading.ThreadState.Stopped)
+                while (!this.flag)
                 {
                     lock (this.serviceInstance)
                     {

@@ -3,10 +3,6 @@ using System.Windows.Forms;
 using DevComponents.DotNetBar;
 using System.Drawing;
 using System.Collections;
-using DevComponents.DotNetBar.Data;
-using DevComponents.DotNetBar.Metro;
-using DevComponents.DotNetBar.SuperGrid;
-using DevComponents.DotNetBar.Designer;
 using System.Collections.Generic;
 using System.ComponentModel;
 

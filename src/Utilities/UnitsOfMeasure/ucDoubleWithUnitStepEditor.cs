@@ -1,10 +1,6 @@
 using System;
 using System.Windows.Forms;
 using DevComponents.DotNetBar;
-using DevComponents.DotNetBar.Data;
-using DevComponents.DotNetBar.Metro;
-using DevComponents.DotNetBar.SuperGrid;
-using DevComponents.DotNetBar.Designer;
 using System.Collections.Generic;
 using System.ComponentModel;
 

@@ -2,10 +2,6 @@ using System;
 using System.Windows.Forms;
 using DevComponents.DotNetBar;
 using System.Drawing;
-using DevComponents.DotNetBar.Data;
-using DevComponents.DotNetBar.Metro;
-using DevComponents.DotNetBar.SuperGrid;
-using DevComponents.DotNetBar.Designer;
 
 namespace torsalin
 {

@@ -149,7 +149,7 @@ namespace torsalin
             {
                 double oldChannels = (MaximumFrequency - Channel1Frequency)/GridSpacing;
                 double newChannels = (MaximumFrequency - Channel1Frequency) / newGridSpacing.As(unitofmeasure.THz);
-                Value = Value / oldChannels * newChannels;
+                Value = (Value - 1) / oldChannels * newChannels + 1;
             }
             GridSpacing = newGridSpacing.As(unitofmeasure.THz);
         }
