@@ -41,7 +41,7 @@ namespace torsalin.Example
             Heterodyne.ValueControl.MinValue = 0;
             Heterodyne.ValueControl.MaxValue = 1000;
             Averages.EditValue = Settings.Averages;
-            Averages.Validated += (sender, e) => Settings.Averages = (int)Averages.EditValue;
+            Averages.Validated += (sender, e) => Settings.Averages = (int?)Averages.EditValue ?? Settings.Averages;
 
             panel.Controls.AddRange(new Control[] { Wavelength, SweepStep, Heterodyne, Averages });
         }

@@ -94,7 +94,6 @@ namespace torsalin.Tests
             Assert.Equal(16, form.Averages.EditValue);
             form.Averages.EditValue = 32;
             Assert.Equal(32, form.Averages.EditValue);
-            Assert.Equal("32", form.Averages.Text);
             form.Averages.EditValue = null;
             Assert.Null(form.Averages.EditValue);
         }

@@ -126,7 +126,8 @@ namespace torsalin.Tests
             var high = new LaserTuneInfo { Channel = 129, FineTune = 200 };
             var next = new LaserTuneInfo { Channel = 130, FineTune = -5000 };
             Assert.True(low < high && high > low && high < next && next > high);
-            Assert.False(low < low || low > low);
+            var same = new LaserTuneInfo { Channel = 129, FineTune = 100 };
+            Assert.False(low < same || low > same);
         }
 
         [Fact]
