@@ -21,7 +21,6 @@ namespace DevComponents.Editors
         {
             this.minimum = minimum;
             this.maximum = maximum;
-            ShowNumber();
         }
 
         public ElementStyle BackgroundStyle { get; } = new ElementStyle();
