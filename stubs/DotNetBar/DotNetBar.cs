@@ -29,7 +29,6 @@ namespace DevComponents.DotNetBar
 
     public enum eShortcut
     {
-        None,
         F2,
     }
 
