@@ -46,6 +46,9 @@ namespace torsalin.Tests
             Assert.Equal(193.1, new DoubleWithUnit(129, unitofmeasure.channel).As(unitofmeasure.THz), 9);
             // between two channels: the channel below
             Assert.Equal(129, new DoubleWithUnit(193.11, unitofmeasure.THz).As(unitofmeasure.channel));
+            // on the grid of a channel 1 at 191.3 THz, and a step of exactly 81 channels
+            Assert.Equal(9, new DoubleWithUnit(191.4, unitofmeasure.THz) { Channel1Frequency = 191.3 }.As(unitofmeasure.channel));
+            Assert.Equal(81, new DoubleWithUnit(1012.5, unitofmeasure.GHz).As(unitofmeasure.channelstep));
         }
 
         [Fact]
@@ -99,6 +102,8 @@ namespace torsalin.Tests
             Assert.False(channel != frequency || channel < frequency || channel > frequency);
             // channel against channel compares the channel numbers
             Assert.True(new DoubleWithUnit(129.000001, unitofmeasure.channel) == channel);
+            DoubleWithUnit none = null;
+            Assert.True(none == null && channel != null && !(channel == null) && !(none != null));
         }
 
         [Fact]
@@ -117,6 +122,10 @@ namespace torsalin.Tests
             Assert.True(down < up && up > down);
             Assert.Equal(8000, value.AsLaserTuneInfo(191.5, 0.0125, tunedirection.down, 1000).FineTune);
             Assert.Equal(0, value.ConvertToLaserTuneInfo(tunedirection.middle, 129, unitofmeasure.channel).FineTune);
+            // the top channel of a plan with channel 1 at 191.3 THz
+            var top = new DoubleWithUnit(196.25, unitofmeasure.THz);
+            Assert.Equal(397, top.AsLaserTuneInfo(191.3, 0.0125, tunedirection.up).Channel);
+            Assert.Equal(397, top.AsLaserTuneInfo(191.3, 0.0125, tunedirection.down).Channel);
         }
 
         [Fact]

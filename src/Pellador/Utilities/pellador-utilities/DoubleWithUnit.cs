@@ -289,6 +289,10 @@ namespace torsalin
 
         public static bool operator ==(DoubleWithUnit a, DoubleWithUnit b)
         {
+            if (ReferenceEquals(a, null) || ReferenceEquals(b, null))
+            {
+                return ReferenceEquals(a, b);
+            }
             // need channel to channel compare to avoid 7 decimal places because of 10 times conversion
             if (a.UnitOfMeasure == unitofmeasure.channel && b.UnitOfMeasure == unitofmeasure.channel)
             {
@@ -299,6 +303,10 @@ namespace torsalin
 
         public static bool operator !=(DoubleWithUnit a, DoubleWithUnit b)
         {
+            if (ReferenceEquals(a, null) || ReferenceEquals(b, null))
+            {
+                return !ReferenceEquals(a, b);
+            }
             // need channel to channel compare to avoid 7 decimal places because of 10 times conversion
             if (a.UnitOfMeasure == unitofmeasure.channel && b.UnitOfMeasure == unitofmeasure.channel)
             {
@@ -387,7 +395,7 @@ namespace torsalin
             tHzValue = kHzValue / Math.Pow(10, 9);
             if (tuneDirection == tunedirection.down)
             {
-                int channels = (Int32)((MaximumFrequency - channel1Frequency)/GridSpacing) + 1;
+                int channels = (Int32)Math.Round((MaximumFrequency - channel1Frequency)/GridSpacing, 5) + 1;
                 for (int i = 1; i <= channels; i++)
                 {
                     if (channel1Frequency + (i - 1)*GridSpacing + maximumFineTune >= tHzValue)
@@ -400,7 +408,7 @@ namespace torsalin
             }
             else if (tuneDirection == tunedirection.up)
             {
-                int channels = (Int32)((MaximumFrequency - channel1Frequency) / GridSpacing) + 1;
+                int channels = (Int32)Math.Round((MaximumFrequency - channel1Frequency) / GridSpacing, 5) + 1;
                 for (int i = channels; i >= 1; i--)
                 {
                     if (channel1Frequency + (i - 1)*GridSpacing - maximumFineTune <= tHzValue)
@@ -488,7 +496,7 @@ namespace torsalin
                 case unitofmeasure.channel:
                     if (!double.IsNaN(Channel1Frequency) && !double.IsNaN(GridSpacing))
                     {
-                        return (int)((temp * Math.Pow(10, -9) - Channel1Frequency) / (GridSpacing)) + 1;
+                        return (int)Math.Round((temp * Math.Pow(10, -9) - Channel1Frequency) / (GridSpacing), 5) + 1;
                     }
                     else
                     {
@@ -498,7 +506,7 @@ namespace torsalin
                 case unitofmeasure.channelstep:
                     if (!double.IsNaN(GridSpacing))
                     {
-                        return (int)((temp * Math.Pow(10, -9)) / (GridSpacing));
+                        return (int)Math.Round((temp * Math.Pow(10, -9)) / (GridSpacing), 5);
                     }
                     else
                     {
