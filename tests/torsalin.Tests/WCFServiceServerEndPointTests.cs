@@ -85,6 +85,14 @@ namespace torsalin.Tests
             {
                 endPoint.Stop();
                 Assert.Contains("bw - closing service instance", log.ToString());
+                // started again, it runs until it is stopped again
+                log.GetStringBuilder().Clear();
+                endPoint.Start();
+                Thread.Sleep(1000);
+                Assert.Contains("starting service", log.ToString());
+                Assert.DoesNotContain("bw - closing service instance", log.ToString());
+                endPoint.Stop();
+                Assert.Contains("bw - closing service instance", log.ToString());
             }
             finally
             {

@@ -88,6 +88,7 @@ namespace torsalin
         public void Start()
         {
             //here we are just starting our thread.
+            this.flag = false;
             this.workerThread = new Thread(new ThreadStart(this.DoWork));
             this.workerThread.Start();
         }
@@ -161,10 +162,17 @@ namespace torsalin
 
                 //add our service endpoint
                 //this creates the port for listening
-                this.serviceHost.AddServiceEndpoint(this.serviceInstance.GetType(), binding, serviceURI);
+                //the contract is the service instance's class where that is attributed, else the interface it implements
+                Type contract = this.serviceInstance.GetType();
+                if (!Attribute.IsDefined(contract, typeof(ServiceContractAttribute), false))
+                {
+                    contract = contract.GetInterfaces().First(i => Attribute.IsDefined(i, typeof(ServiceContractAttribute), false));
+                }
+                this.serviceHost.AddServiceEndpoint(contract, binding, serviceURI);
 
                 //this is the mex endpoint. thims code is used by client to get introspected information regarding the service. 
                 //the uri looks self explanitory
+                this.serviceHost.Description.Behaviors.Add(new ServiceMetadataBehavior());
                 this.serviceHost.AddServiceEndpoint(typeof(IMetadataExchange), binding, serviceURI + "/mex");
 
                 //add our service discovery host
@@ -211,6 +219,10 @@ namespace torsalin
             {
                 Trace.WriteLineIf(this.LogMessages, "bw, ex = " + e.Message);
             }
+
+            //let the next instance of this service run
+            this.ServiceHostMutex.ReleaseMutex();
+            this.ServiceHostMutex.Close();
         }//end dowork()
 
         public static int GetAvailablePort(int[] preferedPorts, int alternateStartPort)
