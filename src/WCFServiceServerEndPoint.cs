@@ -46,7 +46,7 @@ namespace torsalin
 
         private IPAddress thisMachine;
 
-        private bool flag;
+        private bool stopRequested;
 
         //this is how we turn on and off the console writes -  default is on
         public Boolean LogMessages = true;
@@ -62,8 +62,8 @@ namespace torsalin
             this.alternatePort = alternatePort;
 
             //find out what my ip is...
-            IPAddress[] addretc = Dns.GetHostAddresses(Environment.MachineName);
-            foreach (IPAddress adr in addretc)
+            IPAddress[] addresses = Dns.GetHostAddresses(Environment.MachineName);
+            foreach (IPAddress adr in addresses)
             {
                 if (adr.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork)
                 {
@@ -88,7 +88,7 @@ namespace torsalin
         public void Start()
         {
             //here we are just starting our thread.
-            this.flag = false;
+            this.stopRequested = false;
             this.workerThread = new Thread(new ThreadStart(this.DoWork));
             this.workerThread.Start();
         }
@@ -98,7 +98,7 @@ namespace torsalin
         /// </summary>
         public void Stop()
         {
-            this.flag = true;
+            this.stopRequested = true;
             this.workerThread.Join();
         }
 
@@ -110,9 +110,9 @@ namespace torsalin
             // we only want one instance of each COM service running 
             //simultaneously
             this.ServiceHostMutex = new Mutex(false, this.mutexName);
-            var wait = this.ServiceHostMutex.WaitOne(0);
+            var acquired = this.ServiceHostMutex.WaitOne(0);
 
-            if (!wait)
+            if (!acquired)
             {
                 Trace.WriteLineIf(this.LogMessages, "service already running");
                 return;
@@ -183,8 +183,8 @@ namespace torsalin
                 this.serviceHost.AddServiceEndpoint(new UdpDiscoveryEndpoint());
 
                 //make sure we have exception details
-                ServiceDebugBehavior stp = this.serviceHost.Description.Behaviors.Find<ServiceDebugBehavior>();
-                stp.IncludeExceptionDetailInFaults = true;
+                ServiceDebugBehavior debugBehavior = this.serviceHost.Description.Behaviors.Find<ServiceDebugBehavior>();
+                debugBehavior.IncludeExceptionDetailInFaults = true;
 
                 //open our host
                 this.serviceHost.Open();
@@ -201,7 +201,7 @@ namespace torsalin
             {
                 //here we enter the loop that checks the state of the thread.  
                 //if the thread is turned off, we gracefully shutdown the service.
-                while (!this.flag)
+                while (!this.stopRequested)
                 {
                     lock (this.serviceInstance)
                     {
