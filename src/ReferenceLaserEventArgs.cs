@@ -36,12 +36,12 @@ namespace torsalin
             set;
         }
 
-        public ReferenceLaserEventArgs(double minimumFrequency, double maximumFrequency, double cannel1Frequency, double gidSpacing, double maximumFineTune)
+        public ReferenceLaserEventArgs(double minimumFrequency, double maximumFrequency, double channel1Frequency, double gridSpacing, double maximumFineTune)
         {
             MinimumFrequency = new DoubleWithUnit(minimumFrequency, unitofmeasure.THz);
             MaximumFrequency = new DoubleWithUnit(maximumFrequency, unitofmeasure.THz);
-            Channel1Frequency = new DoubleWithUnit(cannel1Frequency, unitofmeasure.THz);
-            GridSpacing = new DoubleWithUnit(gidSpacing, unitofmeasure.THz);
+            Channel1Frequency = new DoubleWithUnit(channel1Frequency, unitofmeasure.THz);
+            GridSpacing = new DoubleWithUnit(gridSpacing, unitofmeasure.THz);
             MaximumFineTune = new DoubleWithUnit(maximumFineTune, unitofmeasure.MHz);
         }
     }
