@@ -59,7 +59,7 @@ namespace torsalin
             {
                 if (!IsCreating)
                 {
-                    propertyDescriptor.SetValue(properties, value); ;
+                    propertyDescriptor.SetValue(properties, value);
                 }
             }
         }
@@ -156,7 +156,7 @@ namespace torsalin
             if (IsCreating)
                 return;
 
-            unitofmeasure new_unit = Value.UnitOfMeasure;
+            unitofmeasure old_unit = Value.UnitOfMeasure;
 
             //
             // if the selected unit of measure is different than the current - convert and re-display
@@ -187,8 +187,8 @@ namespace torsalin
                     //
                     // conversion needed for the control min's and max's 
                     //
-                    diValue.MinValue = new DoubleWithUnit(diValue.MinValue, new_unit).As(Value.UnitOfMeasure);
-                    diValue.MaxValue = new DoubleWithUnit(diValue.MaxValue, new_unit).As(Value.UnitOfMeasure);
+                    diValue.MinValue = new DoubleWithUnit(diValue.MinValue, old_unit).As(Value.UnitOfMeasure);
+                    diValue.MaxValue = new DoubleWithUnit(diValue.MaxValue, old_unit).As(Value.UnitOfMeasure);
                 }
                 diValue.Value = Value.Value;
                 //change the display format

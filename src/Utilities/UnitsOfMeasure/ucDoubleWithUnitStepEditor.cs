@@ -19,7 +19,7 @@ namespace torsalin
             {
                 if (!IsCreating)
                 {
-                    propertyDescriptor.SetValue(properties, value); ;
+                    propertyDescriptor.SetValue(properties, value);
                 }
             }
         }
@@ -43,23 +43,23 @@ namespace torsalin
                 Value.UnitOfMeasure = ((UnitMap)cbUnitsOfMeasure.SelectedItem).Value;
                 if (Value.UnitOfMeasure == unitofmeasure.um)
                 {
-                    diValue.MinValue = (double)0.000001;
-                    diValue.MaxValue = (double)100000;
+                    diValue.MinValue = 0.000001;
+                    diValue.MaxValue = 100000;
                 }
                 else if (Value.UnitOfMeasure == unitofmeasure.nm)
                 {
-                    diValue.MinValue = (double)0.001;
-                    diValue.MaxValue = (double)100000;
+                    diValue.MinValue = 0.001;
+                    diValue.MaxValue = 100000;
                 }
                 else if (Value.UnitOfMeasure == unitofmeasure.channelstep)
                 {
-                    diValue.MinValue = (double)1;
-                    diValue.MaxValue = (double)100000;
+                    diValue.MinValue = 1;
+                    diValue.MaxValue = 100000;
                 }
                 else if (Value.UnitOfMeasure == unitofmeasure.pm)
                 {
-                    diValue.MinValue = (double)0.001;
-                    diValue.MaxValue = (double)100000;
+                    diValue.MinValue = 0.001;
+                    diValue.MaxValue = 100000;
                 }
 
                 diValue.Value = Value.Value;

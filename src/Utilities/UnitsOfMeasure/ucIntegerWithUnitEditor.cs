@@ -41,7 +41,7 @@ namespace torsalin
             {
                 if (!isCreating)
                 {
-                    propertyDescriptor.SetValue(properties, value); ;
+                    propertyDescriptor.SetValue(properties, value);
                 }
             }
         }
@@ -85,7 +85,7 @@ namespace torsalin
             if (isCreating)
                 return;
 
-            unitofmeasure new_unit = Value.UnitOfMeasure;
+            unitofmeasure old_unit = Value.UnitOfMeasure;
 
             //
             // if the selected unit of measure is different than the current - convert and re-display
@@ -97,9 +97,9 @@ namespace torsalin
             //
             // conversion needed for the control min's and max's 
             //
-            iiValue.MinValue = new IntegerWithUnit(iiValue.MinValue, new_unit).As(Value.UnitOfMeasure);
-            iiValue.Increment = new IntegerWithUnit(iiValue.Increment, new_unit).As(Value.UnitOfMeasure);
-            iiValue.MaxValue = new IntegerWithUnit(iiValue.MaxValue, new_unit).As(Value.UnitOfMeasure);
+            iiValue.MinValue = new IntegerWithUnit(iiValue.MinValue, old_unit).As(Value.UnitOfMeasure);
+            iiValue.Increment = new IntegerWithUnit(iiValue.Increment, old_unit).As(Value.UnitOfMeasure);
+            iiValue.MaxValue = new IntegerWithUnit(iiValue.MaxValue, old_unit).As(Value.UnitOfMeasure);
             iiValue.Value = Value.Value;
             //attempt value set
             Value = Value;
