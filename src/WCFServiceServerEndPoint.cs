@@ -170,7 +170,7 @@ namespace torsalin
                 }
                 this.serviceHost.AddServiceEndpoint(contract, binding, serviceURI);
 
-                //this is the mex endpoint. thims code is used by client to get introspected information regarding the service. 
+                //this is the mex endpoint. this code is used by client to get introspected information regarding the service. 
                 //the uri looks self explanitory
                 this.serviceHost.Description.Behaviors.Add(new ServiceMetadataBehavior());
                 this.serviceHost.AddServiceEndpoint(typeof(IMetadataExchange), binding, serviceURI + "/mex");

@@ -72,7 +72,7 @@ namespace torsalin
 
             IntegerWithUnit dwu = (IntegerWithUnit)propertyDescriptor.GetValue(properties);
             iiValue.Value = dwu.Value;
-            cbUnitsOfMeasure.SelectedValue = (dwu).UnitOfMeasure;
+            cbUnitsOfMeasure.SelectedValue = dwu.UnitOfMeasure;
             isCreating = false;
         }
         /// <summary>
