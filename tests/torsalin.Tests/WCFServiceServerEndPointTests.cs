@@ -1,7 +1,9 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
+using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.ServiceModel;
 using System.Threading;
@@ -22,41 +24,39 @@ namespace torsalin.Tests
 
     public class WCFServiceServerEndPointTests
     {
-        // a loopback port that is free, and the one after it too
+        // a port that the code under test sees as free (no TCP connection or listener, no UDP listener), and the one after it too
         private static int FreePortPair()
         {
             while (true)
             {
-                var first = new TcpListener(IPAddress.Loopback, 0);
-                first.Start();
-                int port = ((IPEndPoint)first.LocalEndpoint).Port;
-                var second = new TcpListener(IPAddress.Loopback, port + 1);
-                try
+                var probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+                if (!InUse(port) && !InUse(port + 1))
                 {
-                    second.Start();
-                    second.Stop();
                     return port;
                 }
-                catch (SocketException)
-                {
-                }
-                finally
-                {
-                    first.Stop();
-                }
             }
+        }
+
+        private static bool InUse(int port)
+        {
+            IPGlobalProperties ipg = IPGlobalProperties.GetIPGlobalProperties();
+            return ipg.GetActiveTcpConnections().Any(n => n.LocalEndPoint.Port == port)
+                || ipg.GetActiveTcpListeners().Any(n => n.Port == port)
+                || ipg.GetActiveUdpListeners().Any(n => n.Port == port);
         }
 
         [Fact]
         public void AvailablePortSkipsHeldPortsAndFallsBackToAlternateRange()
         {
-            int free = FreePortPair();
-            var held = new TcpListener(IPAddress.Loopback, 0);
+            int heldPort = FreePortPair();
+            var held = new TcpListener(IPAddress.Loopback, heldPort);
             held.Start();
             try
             {
-                int heldPort = ((IPEndPoint)held.LocalEndpoint).Port;
-                Assert.Equal(free, WCFServiceServerEndPoint.GetAvailablePort(new[] { heldPort, free }, free + 1));
+                Assert.Equal(heldPort + 1, WCFServiceServerEndPoint.GetAvailablePort(new[] { heldPort, heldPort + 1 }, heldPort + 2));
                 Assert.Equal(heldPort + 1, WCFServiceServerEndPoint.GetAvailablePort(new[] { heldPort }, heldPort));
             }
             finally
