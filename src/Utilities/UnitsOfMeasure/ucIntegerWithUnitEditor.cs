@@ -70,9 +70,9 @@ namespace torsalin
             cbUnitsOfMeasure.DisplayMember = "Display";
             cbUnitsOfMeasure.ValueMember = "Value";
 
-            IntegerWithUnit dwu = (IntegerWithUnit)propertyDescriptor.GetValue(properties);
-            iiValue.Value = dwu.Value;
-            cbUnitsOfMeasure.SelectedValue = dwu.UnitOfMeasure;
+            IntegerWithUnit iwu = (IntegerWithUnit)propertyDescriptor.GetValue(properties);
+            iiValue.Value = iwu.Value;
+            cbUnitsOfMeasure.SelectedValue = iwu.UnitOfMeasure;
             isCreating = false;
         }
         /// <summary>
